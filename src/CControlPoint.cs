@@ -18,6 +18,11 @@ namespace APClean
 		public string	type;
 		public float	distance;
 		public bool		toBeRemoved;
+		/// <summary>
+		/// The two project file lines of the point, as they were read
+		/// </summary>
+		public string	line1;
+		public string	line2;
 		
 		/// <summary>
 		/// ControlPoint constructor
@@ -27,6 +32,8 @@ namespace APClean
 		public CControlPoint (string line1, string line2)
 		{
 			Parse (line1, line2);
+			this.line1 = line1;
+			this.line2 = line2;
 			this.toBeRemoved = false;
 		}
 		

@@ -63,14 +63,16 @@ namespace APClean
 						this.controlPoints.Add (new CControlPoint (line1, line2));
 					}
 					else
+					{
+						// The line that ended the block is not a control point, so it is kept as the first
+						// of the trailing lines.
+						this.lastLines.Add (line1);
 						break;
+					}
 				}
 				// Sorting places each image pair in one contiguous run, which the grouping loop
 				// below depends on.
 				this.controlPoints.Sort ();
-				// The line that ended the block is not a control point, so it is kept as the first
-				// of the trailing lines.
-				this.lastLines.Add (line1);
 				while (sr.Peek () > -1)
 				{
 					// reads last lines in the project file and adds to stringArray lastLines
@@ -104,6 +106,34 @@ namespace APClean
 			finally
 			{
 				sr.Close ();
+			}
+		}
+		
+		/// <summary>
+		/// Writes the project to an Hugin project file (*.pto), leaving out the control points to be removed
+		/// </summary>
+		/// <param name="fileName">Hugin project file path and name</param>
+		public void Write (string fileName)
+		{
+			StreamWriter sw = new StreamWriter (fileName, false, Encoding.Default);
+			try
+			{
+				foreach (string line in this.firstLines)
+					sw.WriteLine (line);
+				foreach (CControlPoint cp in this.controlPoints)
+				{
+					if (!cp.toBeRemoved)
+					{
+						sw.WriteLine (cp.line1);
+						sw.WriteLine (cp.line2);
+					}
+				}
+				foreach (string line in this.lastLines)
+					sw.WriteLine (line);
+			}
+			finally
+			{
+				sw.Close ();
 			}
 		}
 	}
