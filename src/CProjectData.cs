@@ -82,7 +82,9 @@ namespace APClean
 				
 				begin = 0;
 				end = 0;
-				// A file with no control points throws here, since index 0 does not exist.
+				// A project with no control points yet has no pairs to group.
+				if (this.controlPoints.Count == 0)
+					return;
 				image1 = ((CControlPoint)this.controlPoints[begin]).image1;
 				image2 = ((CControlPoint)this.controlPoints[begin]).image2;
 				for (i=0; i < this.controlPoints.Count; i++)

@@ -11,9 +11,9 @@ namespace APClean{
 		}
 		public static void ImpostaControlliXPVisualStyle (Form f)
 		{
-			// Requires version above 4.0 and a manifest beside the executable; System flat style
+			// Requires version 5.1 (XP) or later and a manifest beside the executable; System flat style
 			// only draws themed buttons when visual styles are enabled by such a manifest.
-			if ((Environment.OSVersion.Version.Major > 4) & (Environment.OSVersion.Version.Minor > 0) & File.Exists(Application.ExecutablePath + ".manifest"))
+			if ((Environment.OSVersion.Version >= new Version (5, 1)) & File.Exists(Application.ExecutablePath + ".manifest"))
 			{
 				for (int i = 0; (i <= (f.Controls.Count - 1)); i++)
 				{

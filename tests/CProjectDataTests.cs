@@ -33,6 +33,10 @@ namespace APClean
 			Assert.Equal (new float[] {1, 2, 1, 7, 0}, new float[] {s.image1, s.image2, s.nControlPoints, s.mean, s.stddev});
 			CControlPoint p = (CControlPoint) data.controlPoints[2];
 			Assert.Equal (new int[] {0, 3, 7, 8, 5, 6}, new int[] {p.image1, p.image2, p.x1, p.y1, p.x2, p.y2});
+			// a project with no control points yet reads with no pairs
+			data = new CProjectData ();
+			data.Read (WriteProject ("p w3000", "# Control points:", "", "# end"));
+			Assert.Empty (data.controlPointsGroups);
 		}
 		
 		[Fact]
