@@ -36,12 +36,12 @@ namespace APClean
 			this.stddev = 0;
 			for (int i=first; i<=last; i++)
 			{
-				this.stddev += (float)Math.Pow( (double)(((CControlPoint)controlPoints[i]).distance-this.mean), 2);
+				this.stddev += (float)Math.Pow( ((CControlPoint)controlPoints[i]).distance-this.mean, 2);
 			}
 			// Population deviation (divides by n, not n-1): distances 1 and 3 give mean 2 and
 			// stddev 1.
 			this.stddev /= this.nControlPoints;
-			this.stddev = (float)Math.Sqrt( (double)this.stddev );
+			this.stddev = (float)Math.Sqrt( this.stddev );
 		}
 		
 		public void RemoveFarCPs (float maxRelDist, ArrayList controlPoints)
